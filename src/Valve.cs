@@ -34,9 +34,9 @@ public class Valve : MonoBehaviour
 
         // Atan2(x, y) measures from screen up, growing clockwise.
         float newAngle = Mathf.Atan2(dir.x, dir.y) * Mathf.Rad2Deg; // in degrees
-        // Caps each frame's step, which also tames the ±180 wrap jump, e.g. 179 to -179 gives
-        // -358, clamped to -maxSpeed.
-        angularSpeed = Mathf.Clamp(newAngle - prevAngle, -maxSpeed, maxSpeed);
+        // Caps each frame's step; DeltaAngle takes the short way across the ±180 wrap, e.g. 179 to
+        // -179 gives 2.
+        angularSpeed = Mathf.Clamp(Mathf.DeltaAngle(prevAngle, newAngle), -maxSpeed, maxSpeed);
         transform.Rotate(0, 0, angularSpeed);
 
         prevAngle = newAngle;
