@@ -190,7 +190,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main => GameObject.all.Select(g => g.GetComponent<Camera>()).First(c => c != null);
+        public static Camera main => GameObject.all.SelectMany(g => g.components).OfType<Camera>().First();
         // A plain orthographic view: world units are pixels, measured from the camera.
         public Vector3 WorldToScreenPoint(Vector3 p) => p - transform.position;
     }
@@ -218,7 +218,7 @@ namespace UnityEngine
 
     public class WaitForSeconds
     {
-        internal readonly float seconds;
+        internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
@@ -234,7 +234,7 @@ namespace UnityEngine
             }
         }
 
-        // One frame: Start once, Update, coroutines whose wait is over, then the frame's input is cleared.
+        // Start once, Update, coroutines whose wait is over, then the frame's input is cleared.
         public static void PlayFrame()
         {
             Time.time += Time.deltaTime;
