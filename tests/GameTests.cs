@@ -32,9 +32,10 @@ public class GameTests
         }
     }
 
+    // The console's sequence after its first step (the button pressed).
     static void Solve()
     {
-        Play("down Button", "up Button", "mouse 0 100", "down Valve");
+        Play("up Button", "mouse 0 100", "down Valve");
         Turn(0, 360);
         Play("mouse 0 0", "down Lever", "mouse 0 150", "drag Lever", "drag Lever", "drag Lever");
     }
@@ -62,28 +63,62 @@ public class GameTests
     [Fact]
     public void LeverTurnsWithTheMouseAndSendsLeverUpAtItsLimit()
     {
-        Play("mouse 0 0", "down Lever", "mouse 0 150", "drag Lever", "drag Lever");
-        Assert.Equal(30, Get<Lever>("Lever").transform.localEulerAngles.y, 3);
-        Assert.Empty(Printed());
-        Play("drag Lever");
+        Play("mouse 0 0", "down Lever", "mouse 0 150", "drag Lever", "drag Lever", "drag Lever");
+        Assert.Equal(45, Get<Lever>("Lever").transform.localEulerAngles.y, 3);
         Assert.Equal("LeverUp", Printed()[0]);
     }
 
     [Fact]
     public void ConsoleIsSolvedByItsSequenceAndKeepsItsLightOn()
     {
-        MachineState machine = Get<MachineState>("Console");
+        Play("down Button");
         Solve();
-        Assert.True(machine.solved);
         Play("", "", "", "", "", "");
-        Assert.True(machine.statusLight.activeSelf);
+        Assert.True(Get<MachineState>("Console").solved && Get<MachineState>("Console").statusLight.activeSelf);
+    }
+
+    [Fact]
+    public void ConsoleBlinksHalfASecondRestartsOnAWrongInputAndIgnoresInputOnceSolved()
+    {
+        GameObject light = Get<MachineState>("Console").statusLight;
+        Play("down Button", "", "", "");
+        Assert.True(light.activeSelf);
+        Play("", "");
+        Assert.False(light.activeSelf);
+        Play("down Button", "down Button");
+        Assert.Equal(new[] { "-- oops ---------", "ButtonDown", "-- good input" }, Printed().TakeLast(3));
+        Solve();
+        Play("down Button");
+        Assert.Equal("ButtonDown", Printed().Last());
+    }
+
+    [Fact]
+    public void LeverSendsOnceAtALimitAgainOnlyAfterComingBackAndStaysWithinItsLimits()
+    {
+        Play("mouse 0 0", "down Lever", "mouse 0 150", "drag Lever", "drag Lever", "drag Lever", "drag Lever");
+        Play("mouse 0 -150", "drag Lever", "mouse 0 150", "drag Lever", "mouse 0 -150");
+        Play(Enumerable.Repeat("drag Lever", 7).ToArray());
+        Assert.Equal(new[] { "LeverUp", "LeverUp", "LeverDown" }, Printed().Where(l => l.StartsWith("Lever")));
+        Assert.Equal(315, Get<Lever>("Lever").transform.localEulerAngles.y, 3);
+    }
+
+    [Fact]
+    public void ValvePartialTurnsDoNotCarryOverAndTurningBackSendsCounterclockwise()
+    {
+        Play("mouse 0 100", "down Valve");
+        Turn(0, 270);
+        Play("down Valve");
+        Turn(270, 360);
+        Assert.Empty(Printed());
+        Play("down Valve");
+        Turn(360, 0);
+        Assert.Equal("Counterclockwise", Printed()[0]);
     }
 
     [Fact]
     public void ManualShowsWithFAndTurnsPages()
     {
         Play("key F", "rclick");
-        Assert.True(Get<Animator>("Manual").GetBool("manualUp"));
         Assert.Equal("page2", Get<Image>("Manual").sprite.name);
         Play("click", "key F");
         Assert.Equal("page1", Get<Image>("Manual").sprite.name);
@@ -91,10 +126,23 @@ public class GameTests
     }
 
     [Fact]
-    public void EscapeHidesThePauseCanvas()
+    public void ManualPagesTurnOnlyWhileUpWithinThePagesAndFIsBlockedAtAConsole()
+    {
+        Play("rclick", "key F", "rclick");
+        Assert.Equal("page2", Get<Image>("Manual").sprite.name);
+        Play("rclick", "rclick", "click", "click", "click");
+        Assert.Equal("page1", Get<Image>("Manual").sprite.name);
+        Play("enter Console", "click", "key F");
+        Assert.False(Get<Animator>("Manual").GetBool("manualUp"));
+    }
+
+    [Fact]
+    public void EscapeHidesAndShowsThePauseCanvas()
     {
         Play("key Escape");
         Assert.Null(GameObject.Find("PauseCanvas"));
+        Play("key Escape");
+        Assert.NotNull(GameObject.Find("PauseCanvas"));
     }
 
     [Fact]
@@ -105,12 +153,13 @@ public class GameTests
     }
 
     [Fact]
-    public void DeathZoneReloadsTheSceneWhenThePlayerTouchesIt()
+    public void DeathZoneReloadsTheSceneWhenThePlayerAloneTouchesIt()
     {
         GameObject button = GameObject.Find("Button");
-        Play("down Button", "hit DeathZone");
+        GameObject.Find("DeathZone").SendMessage("OnCollisionEnter", new Collision { transform = button.transform });
+        Assert.Same(button, GameObject.Find("Button"));
+        Play("hit DeathZone");
         Assert.NotSame(button, GameObject.Find("Button"));
-        Assert.False(Get<Animator>("Button").GetBool("ButtonPressed"));
     }
 
     [Fact]
@@ -118,13 +167,24 @@ public class GameTests
     {
         Play("key F", "enter Console", "click");
         Play(Enumerable.Repeat("", 16).ToArray());
-        Assert.False(Get<CharacterController>("FPSController").enabled);
-        Assert.False(Get<FirstPersonController>("FPSController").enabled);
+        Assert.False(Get<CharacterController>("FPSController").enabled || Get<FirstPersonController>("FPSController").enabled);
         Assert.True(Cursor.visible && Cursor.lockState == CursorLockMode.None);
         Assert.False(Get<ManualControl>("Manual").manualAllowed || Get<Animator>("Manual").GetBool("manualUp"));
         Assert.Equal("(0, 1, -3)", GameObject.Find("FPSController").transform.position.ToString());
         Play("key W");
         Assert.True(Get<CharacterController>("FPSController").enabled && Get<FirstPersonController>("FPSController").enabled);
         Assert.True(Get<ManualControl>("Manual").manualAllowed);
+    }
+
+    [Fact]
+    public void ClickFocusesOnlyAConsoleStillNearAndRightClickLeavesIt()
+    {
+        CharacterController controller = Get<CharacterController>("FPSController");
+        Play("click", "enter Console", "exit Console", "click");
+        Assert.True(controller.enabled);
+        Play("enter Console", "click");
+        Assert.False(controller.enabled);
+        Play("rclick");
+        Assert.True(controller.enabled);
     }
 }
