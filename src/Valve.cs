@@ -25,6 +25,8 @@ public class Valve : MonoBehaviour
     void OnMouseDown()
     {
         angleSum = 0;
+        Vector3 dir = Input.mousePosition - Camera.main.WorldToScreenPoint(transform.position);
+        prevAngle = Mathf.Atan2(dir.x, dir.y) * Mathf.Rad2Deg;
     }
 
     void OnMouseDrag()
